@@ -1,0 +1,5 @@
+public enum AddUserResult
+{
+    Done = 0,
+    Duplicated = 1
+}

@@ -1,0 +1,5 @@
+public enum ZombieStatusType{
+	Walking = 0,
+	Attacking = 1,
+	Dying = 2
+}
