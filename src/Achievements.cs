@@ -113,7 +113,7 @@ public class Achievements : MonoBehaviour
 		
 		// Same top-down cascade for kills: 450 kills falls into the 400 branch and marks tiers
 		// 1–4.
-		if(_zombiesKilled >= 3600)
+		if(_zombiesKilled >= 3200)
 			_zombieAchievement1Done = _zombieAchievement2Done = _zombieAchievement3Done = _zombieAchievement4Done = _zombieAchievement5Done = _zombieAchievement6Done = _zombieAchievement7Done = true;
 		
 		else if(_zombiesKilled >= 1600)
@@ -261,7 +261,7 @@ public class Achievements : MonoBehaviour
 
 		if(_zombieAchievement6Done)
 		{
-			_zombieAchievementsMenu[5].name = "05 - " + _zombieAchievementsMenu[5].name;
+			_zombieAchievementsMenu[5].name = "06 - " + _zombieAchievementsMenu[5].name;
 
 			TweenAlpha[] tweens = _zombieAchievementsMenu[5].GetComponentsInChildren<TweenAlpha>();
 			
@@ -271,7 +271,7 @@ public class Achievements : MonoBehaviour
 
 		if(_zombieAchievement7Done)
 		{
-			_zombieAchievementsMenu[6].name = "06 - " + _zombieAchievementsMenu[6].name;
+			_zombieAchievementsMenu[6].name = "07 - " + _zombieAchievementsMenu[6].name;
 
 			TweenAlpha[] tweens = _zombieAchievementsMenu[6].GetComponentsInChildren<TweenAlpha>();
 			
@@ -281,7 +281,7 @@ public class Achievements : MonoBehaviour
 
 		if(_timeAchievement1Done)
 		{
-			_timeAchievementsMenu[0].name = "07 - " + _timeAchievementsMenu[0].name;
+			_timeAchievementsMenu[0].name = "08 - " + _timeAchievementsMenu[0].name;
 
 			TweenAlpha[] tweens = _timeAchievementsMenu[0].GetComponentsInChildren<TweenAlpha>();
 			
@@ -291,7 +291,7 @@ public class Achievements : MonoBehaviour
 
 		if(_timeAchievement2Done)
 		{
-			_timeAchievementsMenu[1].name = "08 - " + _timeAchievementsMenu[1].name;
+			_timeAchievementsMenu[1].name = "09 - " + _timeAchievementsMenu[1].name;
 
 			TweenAlpha[] tweens = _timeAchievementsMenu[1].GetComponentsInChildren<TweenAlpha>();
 			
@@ -301,7 +301,7 @@ public class Achievements : MonoBehaviour
 
 		if(_timeAchievement3Done)
 		{
-			_timeAchievementsMenu[2].name = "09 - " + _timeAchievementsMenu[2].name;
+			_timeAchievementsMenu[2].name = "10 - " + _timeAchievementsMenu[2].name;
 
 			TweenAlpha[] tweens = _timeAchievementsMenu[2].GetComponentsInChildren<TweenAlpha>();
 			
@@ -311,7 +311,7 @@ public class Achievements : MonoBehaviour
 
 		if(_timeAchievement4Done)
 		{
-			_timeAchievementsMenu[3].name = "10 - " + _timeAchievementsMenu[3].name;
+			_timeAchievementsMenu[3].name = "11 - " + _timeAchievementsMenu[3].name;
 
 			TweenAlpha[] tweens = _timeAchievementsMenu[3].GetComponentsInChildren<TweenAlpha>();
 			
@@ -321,7 +321,7 @@ public class Achievements : MonoBehaviour
 
 		if(_timeAchievement5Done)
 		{
-			_timeAchievementsMenu[4].name = "11 - " + _timeAchievementsMenu[4].name;
+			_timeAchievementsMenu[4].name = "12 - " + _timeAchievementsMenu[4].name;
 
 			TweenAlpha[] tweens = _timeAchievementsMenu[4].GetComponentsInChildren<TweenAlpha>();
 
@@ -331,7 +331,7 @@ public class Achievements : MonoBehaviour
 
 		if(_friendsAchievement1Done)
 		{
-			_friendsAchievementsMenu[0].name = "12 - " + _friendsAchievementsMenu[0].name;
+			_friendsAchievementsMenu[0].name = "13 - " + _friendsAchievementsMenu[0].name;
 
 			TweenAlpha[] tweens = _friendsAchievementsMenu[0].GetComponentsInChildren<TweenAlpha>();
 			
@@ -341,7 +341,7 @@ public class Achievements : MonoBehaviour
 
 		if(_friendsAchievement2Done)
 		{
-			_friendsAchievementsMenu[1].name = "13 - " + _friendsAchievementsMenu[1].name;
+			_friendsAchievementsMenu[1].name = "14 - " + _friendsAchievementsMenu[1].name;
 
 			TweenAlpha[] tweens = _friendsAchievementsMenu[1].GetComponentsInChildren<TweenAlpha>();
 			
@@ -351,7 +351,7 @@ public class Achievements : MonoBehaviour
 
 		if(_friendsAchievement3Done)
 		{
-			_friendsAchievementsMenu[2].name = "13 - " + _friendsAchievementsMenu[2].name;
+			_friendsAchievementsMenu[2].name = "15 - " + _friendsAchievementsMenu[2].name;
 
 			TweenAlpha[] tweens = _friendsAchievementsMenu[2].GetComponentsInChildren<TweenAlpha>();
 			
@@ -361,7 +361,7 @@ public class Achievements : MonoBehaviour
 
 		if(_friendsAchievement4Done)
 		{
-			_friendsAchievementsMenu[3].name = "14 - " + _friendsAchievementsMenu[3].name;
+			_friendsAchievementsMenu[3].name = "16 - " + _friendsAchievementsMenu[3].name;
 
 			TweenAlpha[] tweens = _friendsAchievementsMenu[3].GetComponentsInChildren<TweenAlpha>();
 			
@@ -579,7 +579,7 @@ public class Achievements : MonoBehaviour
 				StartCoroutine(PlayAchievement(_zombieAchievements[5], AchievementIntensity.High));
 				
 				break;
-			case 3600:
+			case 3200:
 				if(_zombieAchievement7Done) break;
 				
 				_zombieAchievement7Done = true;

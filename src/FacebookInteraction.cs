@@ -11,9 +11,9 @@ public class FacebookInteraction : MonoBehaviour {
 
     /// <summary>
     /// Indicates if the Feed window has already been shown
-    /// for the active session.
+    /// for the active session, or has not been asked for yet.
     /// </summary>
-    private bool _showWindow = false;
+    private bool _showWindow = true;
 
     /// <summary>
     /// Determines whether to include the feed dialog properties or
@@ -81,6 +81,7 @@ public class FacebookInteraction : MonoBehaviour {
     /// </summary>
     public void StartFacebook()
     {
+        this._showWindow = false;
         this.CallFBInit();
     }
     
@@ -137,7 +138,7 @@ public class FacebookInteraction : MonoBehaviour {
     private void Update()
     {
         // Polled each frame because login completes asynchronously. The flag limits the feed
-        // dialog to one showing per component instance.
+        // dialog to one showing per StartFacebook call.
         if (FB.IsLoggedIn && !this._showWindow)
         {
             this._showWindow = true;

@@ -66,8 +66,8 @@ public class MainMenu : MonoBehaviour
 	{
 		string name = this._userInput.value;
 		if (!string.IsNullOrEmpty (name)) {
-			// The name is URL-escaped before sending; an empty field never reaches Online.
-			this._online.AddUser (WWW.EscapeURL (name));
+			// Online URL-escapes the name; an empty field never reaches Online.
+			this._online.AddUser (name);
 		} else {
 			this._errorLabel.text = "NAME INPUT FIELD MUST BE FILLED.";
 			this._errorWindow.PlayForward ();

@@ -1,0 +1,48 @@
+// Stand-in for Google Mobile Ads for Unity (an ad service): an interstitial loads at once, and Show
+// has nothing to show, so it closes the ad at once.
+using System;
+
+namespace GoogleMobileAds.Api
+{
+	public class AdRequest
+	{
+		public class Builder
+		{
+			public AdRequest Build () { return new AdRequest (); }
+		}
+	}
+
+	public class AdSize
+	{
+		public int Width { get; private set; }
+		public int Height { get; private set; }
+
+		public AdSize (int width, int height)
+		{
+			Width = width;
+			Height = height;
+		}
+	}
+
+	public class InterstitialAd
+	{
+		readonly string _adUnitId;
+		bool _loaded;
+
+		public event EventHandler<EventArgs> AdClosed;
+
+		public InterstitialAd (string adUnitId) { _adUnitId = adUnitId; }
+
+		public void LoadAd (AdRequest request) { _loaded = true; }
+
+		public bool IsLoaded () { return _loaded; }
+
+		public void Show ()
+		{
+			Console.WriteLine ("Interstitial ad " + _adUnitId + " shown and closed");
+			AdClosed?.Invoke (this, EventArgs.Empty);
+		}
+
+		public void Destroy () { _loaded = false; }
+	}
+}
