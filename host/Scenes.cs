@@ -216,7 +216,7 @@ public static class Scenes
 		go.GetComponent<Rigidbody> ().constraints = RigidbodyConstraints.FreezeRotation | RigidbodyConstraints.FreezePositionY;
 		var animator = go.GetComponent<Animator> ();
 		animator.AddEvent ((int)PlayerStatusType.Attacking, 0.1f, "PlayBatSwing");
-		animator.AddEvent ((int)PlayerStatusType.Attacking, 0.8f, "StopBatSwing");
+		animator.AddEvent ((int)PlayerStatusType.Attacking, 1, "StopBatSwing");
 		return go;
 	}
 

@@ -38,6 +38,7 @@ public class RoundTests : GameTest
 		RunUntil (() => local._dancingLocal.activeSelf, 15);
 		Assert.All (controller._partyMen, pm => Assert.True (pm._inLocal));
 		Assert.True (local.GetComponent<AudioSource> ().isPlaying);
+		Assert.True (local._dancingLocal.GetComponent<Animation> ().isPlaying);
 		Assert.False (local.GetComponent<Renderer> ().enabled);
 
 		RunUntil (() => !local._dancingLocal.activeSelf, 8.1f);
@@ -199,6 +200,8 @@ public class RoundTests : GameTest
 		Do ("wait 0.1");
 		var post = Output (() => Do ("tap GameController.ShowAchievementsDoneInGame", "wait 0.1"));
 		Assert.Contains ("Facebook post: Scored 300 Points | Party Hard Special Edition", post);
+		Assert.DoesNotContain ("Facebook post", Output (() => Do ("tap GameController.Reload", "wait 2.5")));
+		Assert.Equal (1, Application.loadedLevel);
 	}
 
 	[Fact]

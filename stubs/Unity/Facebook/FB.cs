@@ -14,13 +14,8 @@ namespace Facebook
 public class FBResult
 {
 	public string Text { get; private set; }
-	public string Error { get; private set; }
 
-	public FBResult (string text, string error = null)
-	{
-		Text = text;
-		Error = error;
-	}
+	public FBResult (string text) { Text = text; }
 }
 
 public static class FB

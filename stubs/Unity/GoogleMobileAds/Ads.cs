@@ -12,16 +12,9 @@ namespace GoogleMobileAds.Api
 		}
 	}
 
+	/// <summary>Named by the banner client interface in src/; no banner is shown here.</summary>
 	public class AdSize
 	{
-		public int Width { get; private set; }
-		public int Height { get; private set; }
-
-		public AdSize (int width, int height)
-		{
-			Width = width;
-			Height = height;
-		}
 	}
 
 	public class InterstitialAd

@@ -81,7 +81,6 @@ namespace UnityEngine
 			Engine.objects.Add (this);
 		}
 
-		public GameObject gameObject { get { return this; } }
 		public bool activeSelf { get { return _active; } }
 		public bool activeInHierarchy { get { return _active && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); } }
 
