@@ -107,6 +107,7 @@ namespace UnityEngine
 				body.transform.position += new Vector3 (c.HasFlag (RigidbodyConstraints.FreezePositionX) ? 0 : v.x, c.HasFlag (RigidbodyConstraints.FreezePositionY) ? 0 : v.y, c.HasFlag (RigidbodyConstraints.FreezePositionZ) ? 0 : v.z);
 			}
 			var colliders = Colliders ();
+			var present = new HashSet<Collider> (colliders);
 			var touching = new HashSet<(Collider, Collider)> ();
 			for (var i = 0; i < colliders.Length; i++) {
 				for (var j = i + 1; j < colliders.Length; j++) {
@@ -130,7 +131,7 @@ namespace UnityEngine
 				}
 			}
 			foreach (var (a, b) in _touching) {
-				if (!touching.Contains ((a, b)) && (a.isTrigger || b.isTrigger) && colliders.Contains (a) && colliders.Contains (b)) {
+				if (!touching.Contains ((a, b)) && (a.isTrigger || b.isTrigger) && present.Contains (a) && present.Contains (b)) {
 					Send (a, "OnTriggerExit", b);
 					Send (b, "OnTriggerExit", a);
 				}
