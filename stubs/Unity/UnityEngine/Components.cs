@@ -108,12 +108,13 @@ namespace UnityEngine
 			}
 			var colliders = Colliders ();
 			var present = new HashSet<Collider> (colliders);
+			var bodies = colliders.Select (c => c.attachedRigidbody).ToArray ();
 			var touching = new HashSet<(Collider, Collider)> ();
 			for (var i = 0; i < colliders.Length; i++) {
 				for (var j = i + 1; j < colliders.Length; j++) {
 					Collider a = colliders [i], b = colliders [j];
-					var body = a.attachedRigidbody;
-					if ((body == null && b.attachedRigidbody == null) || body == b.attachedRigidbody)
+					// Two static colliders, or two on the same body, never touch.
+					if (bodies [i] == bodies [j])
 						continue;
 					if (Vector3.Distance (a.transform.position, b.transform.position) >= a.radius + b.radius)
 						continue;
