@@ -416,8 +416,7 @@ public class GameController : MonoBehaviour {
 	/// </summary>
 	private void HandleAchievementAdded (object sender, EventArgs e)
 	{
-		_online.AddPoints(PlayerPrefs.GetInt("UserId"), 
-							(_zombiesKilled * 75) + (_savedFriends * 100) - (_diedFriends * 50));
+		_online.AddPoints(PlayerPrefs.GetInt("UserId"), int.Parse(_totalPoints.text));
 	}
 	
 	#endregion
@@ -448,6 +447,7 @@ public class GameController : MonoBehaviour {
 	#region Menu
 	
 	public void LoadMenu() {
+		_isPlaying = false;
 		Application.LoadLevel(0);
 	}
 	

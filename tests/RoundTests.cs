@@ -174,6 +174,8 @@ public class RoundTests : GameTest
 		KillAllPartyMen ();
 		Assert.Equal ("-300", controller._totalPoints.text);
 		Assert.Equal ("-6", controller._friendsKilledPoints.text);
+		// A party man who arrives after game over still dies before the retry; the shown total is sent.
+		GameController._diedFriends++;
 		Assert.True (controller._zombiesKilledTween.playedForward);
 		Assert.True (controller._internetNotReachableTween.playedForward);
 		Assert.Equal ("-1", controller._rankPosition.text);
@@ -207,6 +209,7 @@ public class RoundTests : GameTest
 	[Fact]
 	public void BackToMenuAndPlayAgainStartANewRound ()
 	{
+		PlayerPrefs.SetFloat ("PartyTime", 295);
 		StartRound (true);
 		KillAllPartyMen ();
 		Do ("tap GameController.Reload", "wait 0.1");
@@ -215,9 +218,11 @@ public class RoundTests : GameTest
 		Assert.Equal (6, GameController._partyPeople);
 		Assert.Equal (0, GameController._diedFriends);
 		Assert.True (GameController._isPlaying);
-		Do ("tap GameController.LoadMenu", "wait 0.1");
+		// Left from the pause window, with a play-time tier due 5 s on: the menu counts no play time.
+		var menu = Output (() => Do ("key Escape", "tap GameController.LoadMenu", "wait 10"));
 		Assert.Equal (0, Application.loadedLevel);
 		Assert.NotNull (Find<MainMenu> ());
+		Assert.DoesNotContain ("Script error", menu);
 	}
 
 	[Fact]
