@@ -56,6 +56,12 @@ public abstract class GameTest : IDisposable
 	protected static T Find<T> () where T : UnityEngine.Object { return UnityEngine.Object.FindObjectOfType<T> (); }
 	protected static T[] FindAll<T> () where T : UnityEngine.Object { return UnityEngine.Object.FindObjectsOfType<T> (); }
 
+	/// <summary>The menu's achievement row of that name, numbered or not.</summary>
+	protected static GameObject Row (string name)
+	{
+		return Find<Achievements> ()._achievementsGridMenu.GetComponentsInChildren<Transform> ().Single (t => t.name.EndsWith (name)).gameObject;
+	}
+
 	protected static void RunUntil (Func<bool> condition, float seconds)
 	{
 		for (var i = 0; i < seconds / 0.02f && !condition (); i++)

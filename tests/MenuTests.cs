@@ -7,11 +7,6 @@ public class MenuTests : GameTest
 {
 	static MainMenu Menu { get { return Find<MainMenu> (); } }
 
-	static GameObject Row (string name)
-	{
-		return Find<Achievements> ()._achievementsGridMenu.GetComponentsInChildren<Transform> ().First (t => t.name.EndsWith (name)).gameObject;
-	}
-
 	[Fact]
 	public void MenuStartAsksForFacebookAndNameOnlineAndShowsNoInternetOffline ()
 	{

@@ -7,7 +7,7 @@ public class RuleTests : GameTest
 {
 	static bool Renamed (string row)
 	{
-		return Find<Achievements> ()._achievementsGridMenu.GetComponentsInChildren<Transform> ().Single (t => t.name.EndsWith (row)).name != row;
+		return Row (row).name != row;
 	}
 
 	[Fact]

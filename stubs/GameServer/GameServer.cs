@@ -59,10 +59,10 @@ public class GameServer
 			return _users.Count.ToString ();
 		case "addAchievement":
 			var user = int.Parse (query ["idUser"]);
-			foreach (var id in (query ["idAchievement"] ?? "").Split (';', StringSplitOptions.RemoveEmptyEntries)) {
-				if (!_unlocks.ContainsKey (int.Parse (id)))
-					_unlocks [int.Parse (id)] = new HashSet<int> ();
-				_unlocks [int.Parse (id)].Add (user);
+			foreach (var id in (query ["idAchievement"] ?? "").Split (';', StringSplitOptions.RemoveEmptyEntries).Select (int.Parse)) {
+				if (!_unlocks.TryGetValue (id, out var users))
+					_unlocks [id] = users = new HashSet<int> ();
+				users.Add (user);
 			}
 			return "OK";
 		case "addPoints":
