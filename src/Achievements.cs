@@ -526,11 +526,11 @@ public class Achievements : MonoBehaviour
 		{
 			_elapsedTime += Time.deltaTime;
 			
-			// Matches exact totals only. The done flag stops the same tier firing again on every
-			// frame the count stays at the threshold.
+			// A tier matches any total at or past it until it is done, so several kills in one
+			// frame still reach it; at most one kill tier unlocks per frame, the lowest pending one first.
 			switch(_zombiesKilled + GameController._zombiesKilled)
 			{
-			case 50:
+			case >= 50 when !_zombieAchievement1Done:
 				if(_zombieAchievement1Done) break;
 				
 				_zombieAchievement1Done = true;
@@ -539,7 +539,7 @@ public class Achievements : MonoBehaviour
 				GameController._achievementsDoneInGame.Add(0);
 				StartCoroutine(PlayAchievement(_zombieAchievements[0], AchievementIntensity.Low));
 				break;
-			case 100:
+			case >= 100 when !_zombieAchievement2Done:
 				if(_zombieAchievement2Done) break;
 				
 				_zombieAchievement2Done = true;
@@ -547,7 +547,7 @@ public class Achievements : MonoBehaviour
 				StartCoroutine(PlayAchievement(_zombieAchievements[1], AchievementIntensity.Low));
 				
 				break;
-			case 200:
+			case >= 200 when !_zombieAchievement3Done:
 				if(_zombieAchievement3Done) break;
 				
 				_zombieAchievement3Done = true;
@@ -555,7 +555,7 @@ public class Achievements : MonoBehaviour
 				StartCoroutine(PlayAchievement(_zombieAchievements[2], AchievementIntensity.Medium));
 				
 				break;
-			case 400:
+			case >= 400 when !_zombieAchievement4Done:
 				if(_zombieAchievement4Done) break;
 				
 				_zombieAchievement4Done = true;
@@ -563,7 +563,7 @@ public class Achievements : MonoBehaviour
 				StartCoroutine(PlayAchievement(_zombieAchievements[3], AchievementIntensity.Medium));
 				
 				break;
-			case 800:
+			case >= 800 when !_zombieAchievement5Done:
 				if(_zombieAchievement5Done) break;
 				
 				_zombieAchievement5Done = true;
@@ -571,7 +571,7 @@ public class Achievements : MonoBehaviour
 				StartCoroutine(PlayAchievement(_zombieAchievements[4], AchievementIntensity.High));
 				
 				break;
-			case 1600:
+			case >= 1600 when !_zombieAchievement6Done:
 				if(_zombieAchievement6Done) break;
 				
 				_zombieAchievement6Done = true;
@@ -579,7 +579,7 @@ public class Achievements : MonoBehaviour
 				StartCoroutine(PlayAchievement(_zombieAchievements[5], AchievementIntensity.High));
 				
 				break;
-			case 3200:
+			case >= 3200 when !_zombieAchievement7Done:
 				if(_zombieAchievement7Done) break;
 				
 				_zombieAchievement7Done = true;

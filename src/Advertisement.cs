@@ -20,6 +20,8 @@ public class Advertisement : MonoBehaviour
 		if (Application.internetReachability != NetworkReachability.NotReachable) {
 			// INTERSTITIAL AD
 			this._interstitial = new InterstitialAd ("ca-app-pub-XXXXXXXXXXXXXXXX/XXXXXXXXXX");
+			// An ad that fails to load moves on to scene 1 as a closed one does.
+			this._interstitial.AdFailedToLoad += HandleAdClosed;
 
 			AdRequest request = new AdRequest.Builder ().Build ();
 			this._interstitial.LoadAd (request);

@@ -98,14 +98,16 @@ public class PartyMan : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// FreezeAll hands movement back to the agent, and the stored target is applied again.
+	/// FreezeAll hands movement back to the agent, and the stored target, if any, is applied again.
 	/// </summary>
 	public void ResumeFromExplosion() {
 		if(!_dead) {
 			_rigidBody.velocity = Vector3.zero;
 			_rigidBody.constraints = RigidbodyConstraints.FreezeAll;
 			_agent.enabled = true;
-			SetTarget(_target);
+			if(_target != null) {
+				SetTarget(_target);
+			}
 		}
 	}
 	
@@ -146,6 +148,12 @@ public class PartyMan : MonoBehaviour {
 			
 			if(z != null) {
 				z.PrepareForExplosion();
+			}
+			
+			var pm = c.GetComponent<PartyMan>();
+			
+			if(pm != null) {
+				pm.PrepareForExplosion();
 			}
 		}
 		

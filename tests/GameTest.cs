@@ -10,8 +10,8 @@ using Xunit;
 [assembly: CollectionBehavior (DisableTestParallelization = true)]
 
 /// <summary>
-/// Each test starts from a fresh engine, empty player prefs and an empty score server, reached
-/// through the proxy setting as the game's own requests are.
+/// Each test starts from a fresh engine with no venue left from an earlier round, empty player
+/// prefs and an empty score server, reached through the proxy setting as the game's own requests are.
 /// </summary>
 public abstract class GameTest : IDisposable
 {
@@ -27,6 +27,7 @@ public abstract class GameTest : IDisposable
 	{
 		Server.Start (Port);
 		Engine.Reset ();
+		GameController._currentLocal = null;
 		PlayerPrefs.DeleteAll ();
 	}
 

@@ -15,6 +15,14 @@ public class RoundTests : GameTest
 		Do ("wait 1");
 		Assert.Equal (1, Application.loadedLevel);
 
+		// The network goes while the ad loads: no ad, and the round still comes.
+		Engine.Reset ();
+		Host.Start (false);
+		Do ("tap MainMenu.NewGame");
+		RunUntil (() => Find<Advertisement> ()?._interstitial != null, 2);
+		Do ("net off", "wait 1.1");
+		Assert.Equal (1, Application.loadedLevel);
+
 		Engine.Reset ();
 		Host.Start (true);
 		Do ("tap MainMenu.NewGame", "wait 1.1");
@@ -75,14 +83,6 @@ public class RoundTests : GameTest
 		Assert.Equal (player.transform.position.z + 4, Camera.main.transform.position.z, 3);
 
 		var zombies = FindAll<Zombie> ();
-		zombies [0].transform.position = player.transform.position + new Vector3 (2, 0, 0);
-		zombies [0].SeekPlayer ();
-		Do ("tap AndroidPlayer.Hit", "wait 0.6");
-		Assert.True (zombies [0]._dead);
-		Assert.Equal (1, GameController._zombiesKilled);
-		Assert.False (player._died);
-
-		Do ("wait 0.5");
 		zombies [1].transform.position = player.transform.position + new Vector3 (2, 0, 0);
 		zombies [1].SeekPlayer ();
 		Do ("wait 0.6");
@@ -94,6 +94,16 @@ public class RoundTests : GameTest
 		Do ("wait 2.1");
 		Assert.True (controller._player.gameObject.activeSelf);
 		Assert.Equal (1, Time.timeScale);
+		// The blast caught party men that have no venue yet; they stay idle when it is over.
+		Assert.DoesNotContain ("Script error", Output (() => Do ("wait 1.1")));
+
+		player = controller._player;
+		zombies [0].transform.position = player.transform.position + new Vector3 (2, 0, 0);
+		zombies [0].SeekPlayer ();
+		Do ("tap AndroidPlayer.Hit", "wait 0.6");
+		Assert.True (zombies [0]._dead);
+		Assert.Equal (1, GameController._zombiesKilled);
+		Assert.False (player._died);
 	}
 
 	[Fact]

@@ -28,12 +28,14 @@ public class RuleTests : GameTest
 		Do ("wait 0.1");
 		Assert.Equal (new[] { 7, 15 }, GameController._achievementsDoneInGame);
 		RunUntil (() => Time.timeScale == 1 && FindAll<Zombie> ().Length > 0, 6);
-		FindAll<Zombie> () [0].Die (Vector3.zero);
+		// Two kills in one frame take the total past 1600.
+		foreach (var zombie in FindAll<Zombie> ())
+			zombie.Die (Vector3.zero);
 		Do ("wait 0.5");
 		Assert.Equal (new[] { 7, 15, 5 }, GameController._achievementsDoneInGame);
 
 		Do ("tap GameController.EndGameInternal", "tap GameController.EndGameInternal");
-		Assert.Equal (1600, PlayerPrefs.GetInt ("ZombiesKilled"));
+		Assert.Equal (1601, PlayerPrefs.GetInt ("ZombiesKilled"));
 		Assert.Equal (400, PlayerPrefs.GetInt ("PartyFriends"));
 	}
 
@@ -74,7 +76,10 @@ public class RuleTests : GameTest
 		Do ("wait 0.1");
 		Assert.Equal (0, GameController._savedFriends);
 		typeof(GameController).GetField ("_zombieSpeed", BindingFlags.NonPublic | BindingFlags.Instance).SetValue (controller, 3.5f);
-		RunUntil (() => GameController._savedFriends == 5, 60);
+		foreach (var pm in controller._partyMen.Where (p => !p._dead))
+			pm.SetInLocal ();
+		controller.CheckPartyMen ();
+		RunUntil (() => GameController._savedFriends == 5, 15);
 		Assert.All (FindAll<Zombie> (), z => Assert.Equal (1.25f, z._agent.speed));
 	}
 }

@@ -1,5 +1,6 @@
-// Stand-in for Google Mobile Ads for Unity (an ad service): an interstitial loads at once, and Show
-// has nothing to show, so it closes the ad at once.
+// Stand-in for Google Mobile Ads for Unity (an ad service): a request is answered on the next frame,
+// with an ad if the device is online then and AdFailedToLoad if not; Show has nothing to show, so it
+// closes the ad at once.
 using System;
 
 namespace GoogleMobileAds.Api
@@ -12,6 +13,11 @@ namespace GoogleMobileAds.Api
 		}
 	}
 
+	public class AdFailedToLoadEventArgs : EventArgs
+	{
+		public string Message { get; set; }
+	}
+
 	/// <summary>Named by the banner client interface in src/; no banner is shown here.</summary>
 	public class AdSize
 	{
@@ -21,14 +27,26 @@ namespace GoogleMobileAds.Api
 	{
 		readonly string _adUnitId;
 		bool _loaded;
+		int _requestFrame = -1;
 
 		public event EventHandler<EventArgs> AdClosed;
+		public event EventHandler<AdFailedToLoadEventArgs> AdFailedToLoad;
 
 		public InterstitialAd (string adUnitId) { _adUnitId = adUnitId; }
 
-		public void LoadAd (AdRequest request) { _loaded = true; }
+		public void LoadAd (AdRequest request) { _requestFrame = UnityEngine.Engine.frame; }
 
-		public bool IsLoaded () { return _loaded; }
+		/// <summary>Answers a request made on an earlier frame when it is first asked.</summary>
+		public bool IsLoaded ()
+		{
+			if (_requestFrame >= 0 && UnityEngine.Engine.frame > _requestFrame) {
+				_requestFrame = -1;
+				_loaded = UnityEngine.Application.internetReachability != UnityEngine.NetworkReachability.NotReachable;
+				if (!_loaded)
+					AdFailedToLoad?.Invoke (this, new AdFailedToLoadEventArgs { Message = "Network error" });
+			}
+			return _loaded;
+		}
 
 		public void Show ()
 		{
