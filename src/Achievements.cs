@@ -531,8 +531,6 @@ public class Achievements : MonoBehaviour
 			switch(_zombiesKilled + GameController._zombiesKilled)
 			{
 			case >= 50 when !_zombieAchievement1Done:
-				if(_zombieAchievement1Done) break;
-				
 				_zombieAchievement1Done = true;
 				// Records the unlock id for this run, using the same numbering as
 				// HandleAchievementsLoaded.
@@ -540,48 +538,36 @@ public class Achievements : MonoBehaviour
 				StartCoroutine(PlayAchievement(_zombieAchievements[0], AchievementIntensity.Low));
 				break;
 			case >= 100 when !_zombieAchievement2Done:
-				if(_zombieAchievement2Done) break;
-				
 				_zombieAchievement2Done = true;
 				GameController._achievementsDoneInGame.Add(1);
 				StartCoroutine(PlayAchievement(_zombieAchievements[1], AchievementIntensity.Low));
 				
 				break;
 			case >= 200 when !_zombieAchievement3Done:
-				if(_zombieAchievement3Done) break;
-				
 				_zombieAchievement3Done = true;
 				GameController._achievementsDoneInGame.Add(2);
 				StartCoroutine(PlayAchievement(_zombieAchievements[2], AchievementIntensity.Medium));
 				
 				break;
 			case >= 400 when !_zombieAchievement4Done:
-				if(_zombieAchievement4Done) break;
-				
 				_zombieAchievement4Done = true;
 				GameController._achievementsDoneInGame.Add(3);
 				StartCoroutine(PlayAchievement(_zombieAchievements[3], AchievementIntensity.Medium));
 				
 				break;
 			case >= 800 when !_zombieAchievement5Done:
-				if(_zombieAchievement5Done) break;
-				
 				_zombieAchievement5Done = true;
 				GameController._achievementsDoneInGame.Add(4);
 				StartCoroutine(PlayAchievement(_zombieAchievements[4], AchievementIntensity.High));
 				
 				break;
 			case >= 1600 when !_zombieAchievement6Done:
-				if(_zombieAchievement6Done) break;
-				
 				_zombieAchievement6Done = true;
 				GameController._achievementsDoneInGame.Add(5);
 				StartCoroutine(PlayAchievement(_zombieAchievements[5], AchievementIntensity.High));
 				
 				break;
 			case >= 3200 when !_zombieAchievement7Done:
-				if(_zombieAchievement7Done) break;
-				
 				_zombieAchievement7Done = true;
 				GameController._achievementsDoneInGame.Add(6);
 				StartCoroutine(PlayAchievement(_zombieAchievements[6], AchievementIntensity.VeryHigh));

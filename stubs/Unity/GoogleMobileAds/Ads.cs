@@ -15,7 +15,6 @@ namespace GoogleMobileAds.Api
 
 	public class AdFailedToLoadEventArgs : EventArgs
 	{
-		public string Message { get; set; }
 	}
 
 	/// <summary>Named by the banner client interface in src/; no banner is shown here.</summary>
@@ -43,7 +42,7 @@ namespace GoogleMobileAds.Api
 				_requestFrame = -1;
 				_loaded = UnityEngine.Application.internetReachability != UnityEngine.NetworkReachability.NotReachable;
 				if (!_loaded)
-					AdFailedToLoad?.Invoke (this, new AdFailedToLoadEventArgs { Message = "Network error" });
+					AdFailedToLoad?.Invoke (this, new AdFailedToLoadEventArgs ());
 			}
 			return _loaded;
 		}
