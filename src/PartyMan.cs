@@ -120,7 +120,7 @@ public class PartyMan : MonoBehaviour {
 		stopAgent();
 		GameController._partyPeople --;
 		GameController._diedFriends ++;
-		_animator.SetInteger("Status", 2);
+		_animator.SetInteger("Status", (int)PartyManStatusType.Dying);
 		Invoke("Disable", 3);
 		_gameController.CheckPartyMen();
 	}
@@ -159,7 +159,7 @@ public class PartyMan : MonoBehaviour {
 		
 		GameController._partyPeople --;
 		GameController._diedFriends ++;
-		_animator.SetInteger("Status", 3);
+		_animator.SetInteger("Status", (int)PartyManStatusType.Transforming);
 		_gameController.CheckPartyMen();
 		
 		// Time stays at half speed until Transformation_Ended sets it back to 1.
@@ -179,7 +179,7 @@ public class PartyMan : MonoBehaviour {
 			_target = target;
 			stopAgent();
 			if(_animator.isActiveAndEnabled) {
-				_animator.SetInteger("Status", 1);
+				_animator.SetInteger("Status", (int)PartyManStatusType.Walking);
 			}
 
 			if(_agent.enabled) {
@@ -211,10 +211,10 @@ public class PartyMan : MonoBehaviour {
 		if(other.gameObject.tag == "Zombie Weapon") {
 			var zombie = other.gameObject.GetComponentInParent<Zombie>();
 			
-			// Only an attacking zombie (Status 1) with a target kills. It then retargets a random
+			// Only an attacking zombie with a target kills. It then retargets a random
 			// party man who is alive and not saved, or stops if none is left.
 			if(!_dead && !_friendForever && zombie._target != null 
-				&& zombie._animator.GetInteger("Status") == 1) {					
+				&& zombie._animator.GetInteger("Status") == (int)ZombieStatusType.Attacking) {					
 				Die();
 					
 				var pm = _gameController.FindAlivePartyMan();
@@ -239,7 +239,7 @@ public class PartyMan : MonoBehaviour {
 	public void SetOutsideLocal() {
 		_inLocal = false;
 		gameObject.SetActive(true);
-		_animator.SetInteger("Status", 0);
+		_animator.SetInteger("Status", (int)PartyManStatusType.Idle);
 	}
 	
 	/// <summary>

@@ -42,19 +42,19 @@ public class Player : MonoBehaviour {
 	}
 	
 	public void StopBatSwing() {
-		_animator.SetInteger("Status", 0);
+		_animator.SetInteger("Status", (int)PlayerStatusType.Idle);
 	}
 	
 	public void StartMoving() {
 		// Skips the Animator while the player object is inactive.
 		if(gameObject.activeSelf) {
-			_animator.SetInteger("Status", 1);
+			_animator.SetInteger("Status", (int)PlayerStatusType.Walking);
 		}
 	}
 	
 	public void StopMoving() {
 		if(gameObject.activeSelf) {
-			_animator.SetInteger("Status", 0);
+			_animator.SetInteger("Status", (int)PlayerStatusType.Idle);
 		}
 	}
 	
@@ -67,7 +67,7 @@ public class Player : MonoBehaviour {
 	
 	public void Hit() {
 		if(gameObject.activeSelf) {
-			_animator.SetInteger("Status", 3);
+			_animator.SetInteger("Status", (int)PlayerStatusType.Attacking);
 		}
 	}
 	
@@ -79,7 +79,7 @@ public class Player : MonoBehaviour {
 		_collider.enabled = false;
 		_died = true;
 		_audio.PlayOneShot(_deathClip);
-		_animator.SetInteger("Status", 2);
+		_animator.SetInteger("Status", (int)PlayerStatusType.Dying);
 		Invoke("Disable", 3);
 		
 		var pm = _gameController.FindAlivePartyManOutside();
