@@ -56,11 +56,10 @@ public class GameController : MonoBehaviour {
 		
 		// Static fields keep their values across scene loads, so every counter is reset here
 		// before a new round starts.
-		var zero = 0;
-		_zombiesKilled = zero;
-		_partyPeople = zero;
-		_diedFriends = zero;
-		_savedFriends = zero;
+		_zombiesKilled = 0;
+		_partyPeople = 0;
+		_diedFriends = 0;
+		_savedFriends = 0;
 		
 		_achievementsDoneInGame = new List<int>();
 		
@@ -296,9 +295,7 @@ public class GameController : MonoBehaviour {
 	/// two distinct keynames to ever finish.
 	/// </summary>
 	private void sendPartyMenToLocal() {
-		Local local = null;
-				
-		local = _locals[UnityEngine.Random.Range(0, _locals.Length)];
+		var local = _locals[UnityEngine.Random.Range(0, _locals.Length)];
 		
 		if(_currentLocal != null) {
 			while(local._keyname == _currentLocal._keyname) {			

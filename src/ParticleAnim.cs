@@ -5,7 +5,7 @@ using UnityEngine;
 /// during pause or the tutorial.
 /// </summary>
 public class ParticleAnim : MonoBehaviour {
-	private double lastTime;
+	private float lastTime;
 	
 	private ParticleSystem particle;
 	
@@ -19,7 +19,7 @@ public class ParticleAnim : MonoBehaviour {
 	
 	private void Update() { 
 		// The real-time delta is measured since the previous frame.
-		var time = Time.realtimeSinceStartup - (float)lastTime;
+		var time = Time.realtimeSinceStartup - lastTime;
 		particle.Simulate(time, true, false);
 		lastTime = Time.realtimeSinceStartup;
 	}

@@ -30,11 +30,10 @@ public class Player : MonoBehaviour {
 		// Places the camera 7 units back on x and 4 units forward on z from the player, keeping
 		// its height.
 		_cameraTransform = Camera.main.transform;
-		var p = _cameraTransform.position;
-		var x = p;
-		x.x = _transform.position.x - 7;
-		x.z = _transform.position.z + 4;
-		_cameraTransform.position = x;
+		var cameraPosition = _cameraTransform.position;
+		cameraPosition.x = _transform.position.x - 7;
+		cameraPosition.z = _transform.position.z + 4;
+		_cameraTransform.position = cameraPosition;
 	}
 	
 	public void PlayBatSwing() {

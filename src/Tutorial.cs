@@ -18,9 +18,9 @@ public class Tutorial : MonoBehaviour {
 	private bool _step3Done;
 	
 	private void Awake() {
-		_step1Done = PlayerPrefs.GetInt("Tutorial_Step_1", -1) == -1 ? false : true;
-		_step2Done = PlayerPrefs.GetInt("Tutorial_Step_2", -1) == -1 ? false : true;
-		_step3Done = PlayerPrefs.GetInt("Tutorial_Step_3", -1) == -1 ? false : true;
+		_step1Done = PlayerPrefs.GetInt("Tutorial_Step_1", -1) != -1;
+		_step2Done = PlayerPrefs.GetInt("Tutorial_Step_2", -1) != -1;
+		_step3Done = PlayerPrefs.GetInt("Tutorial_Step_3", -1) != -1;
 	}
 	
 	public void DoStep1() {
