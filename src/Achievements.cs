@@ -617,29 +617,29 @@ public class Achievements : MonoBehaviour
 			if(_maxPartyFriends < _partyFriends + GameController._partyPeople + GameController._savedFriends)
 				_maxPartyFriends = _partyFriends + GameController._partyPeople + GameController._savedFriends;
 			
-			int value = _partyFriends + GameController._partyPeople + GameController._savedFriends;
+			int partyFriends = _partyFriends + GameController._partyPeople + GameController._savedFriends;
 			
 			// Checked from the top: a jump from 40 to 250 friends unlocks tier 3 this frame, then
 			// tiers 2 and 1 on later frames, one per frame.
-			if(value >= 400 && !_friendsAchievement4Done)
+			if(partyFriends >= 400 && !_friendsAchievement4Done)
 			{
 				_friendsAchievement4Done = true;
 				GameController._achievementsDoneInGame.Add(15);
 				StartCoroutine(PlayAchievement(_friendsAchievements[3], AchievementIntensity.VeryHigh));
 			}
-			else if(value >= 200 && !_friendsAchievement3Done)
+			else if(partyFriends >= 200 && !_friendsAchievement3Done)
 			{
 				_friendsAchievement3Done = true;
 				GameController._achievementsDoneInGame.Add(14);
 				StartCoroutine(PlayAchievement(_friendsAchievements[2], AchievementIntensity.High));
 			}
-			else if(value >= 100 && !_friendsAchievement2Done)
+			else if(partyFriends >= 100 && !_friendsAchievement2Done)
 			{
 				_friendsAchievement2Done = true;
 				GameController._achievementsDoneInGame.Add(13);
 				StartCoroutine(PlayAchievement(_friendsAchievements[1], AchievementIntensity.Medium));
 			}
-			else if(value >= 50 && !_friendsAchievement1Done)
+			else if(partyFriends >= 50 && !_friendsAchievement1Done)
 			{
 				_friendsAchievement1Done = true;
 				GameController._achievementsDoneInGame.Add(12);

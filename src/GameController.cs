@@ -86,15 +86,15 @@ public class GameController : MonoBehaviour {
 	/// venue is set, SeekLocal has finished, and someone is still in play.
 	/// </summary>
 	public void CheckPartyMen() {
-		var CanStartParty = true;
+		var canStartParty = true;
 		
 		foreach(var pm in _partyMen) {
 			if(!pm._dead && !pm._inLocal && !pm._friendForever) {
-				CanStartParty = false;
+				canStartParty = false;
 			}
 		}
 		
-		if(_currentLocal != null && CanStartParty && _seekingLocal && _partyPeople > 0) {
+		if(_currentLocal != null && canStartParty && _seekingLocal && _partyPeople > 0) {
 			_currentLocal.StartParty();
 		}
 	}
@@ -209,15 +209,15 @@ public class GameController : MonoBehaviour {
 		_tutorial.DoStep1();
 		
 		foreach(var t in _zombieSpawnPoints) {
-			GameObject zobmieGameObject;
+			GameObject zombieGameObject;
 			Zombie newZombie;
 			
 			// Reuses the front of the pool first. The position is set before SetActive so the
 			// zombie appears at the spawn point.
 			if(_zombiePool.Count > 0) {
-				zobmieGameObject = _zombiePool[0];
+				zombieGameObject = _zombiePool[0];
 				
-				newZombie = zobmieGameObject.GetComponent<Zombie>();
+				newZombie = zombieGameObject.GetComponent<Zombie>();
 				
 				newZombie._agent.speed = _zombieSpeed;
 				
@@ -225,12 +225,12 @@ public class GameController : MonoBehaviour {
 				
 				newZombie.transform.position = t.position;
 				
-				zobmieGameObject.SetActive(true);
+				zombieGameObject.SetActive(true);
 			} else {
-				zobmieGameObject = Instantiate(_zombiePrefabs[UnityEngine.Random.Range(0, _zombiePrefabs.Length)], t.position, t.rotation) as GameObject;
-				zobmieGameObject.transform.parent = _scene;
+				zombieGameObject = Instantiate(_zombiePrefabs[UnityEngine.Random.Range(0, _zombiePrefabs.Length)], t.position, t.rotation) as GameObject;
+				zombieGameObject.transform.parent = _scene;
 				
-				newZombie= zobmieGameObject.GetComponent<Zombie>();
+				newZombie= zombieGameObject.GetComponent<Zombie>();
 				
 				newZombie._agent.speed = _zombieSpeed;
 			}
