@@ -51,8 +51,8 @@ public class GameController : MonoBehaviour {
 	
 	private void Awake() {
 		_online = GetComponent<Online>();
-		_online.AchievementAdded += new EventHandler(HandleAchievementAdded);
-		_online.PointsAdded += new EventHandler<PointsLoadedEventArgs>(HandlePointsAdded);
+		_online.AchievementAdded += HandleAchievementAdded;
+		_online.PointsAdded += HandlePointsAdded;
 		
 		// Static fields keep their values across scene loads, so every counter is reset here
 		// before a new round starts.
